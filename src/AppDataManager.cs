@@ -71,7 +71,7 @@ public class AppDataManager : MonoBehaviour
         // IS.
         if (instance != null)
         {
-            Destroy(this);
+            if (instance != this) Destroy(this);
             return;
         }
 
@@ -843,7 +843,7 @@ public class AppDataManager : MonoBehaviour
 
     public void TestDeviceAddRepaymentMoney()
     {
-        User.RepaymentDebt -= 5000000;
+        User.RepaymentDebt += 5000000;
         SaveUser("RepaymentDebt");
 
         Awake();

@@ -48,8 +48,8 @@ public partial class PlayScene
 	//===============================================================
 	public void CloseAccount ()
 	{
-		// This overload is the button entry and clears IsOnAccount. The bool overload, used after
-		// a regular-price bill, does not clear it.
+		// This overload is the button entry and clears IsOnAccount; the regular-price path clears
+		// it itself before calling the bool overload.
 		IsOnAccount = false;
 		CloseAccount (true);
 	}
@@ -644,8 +644,9 @@ public partial class PlayScene
 	//===============================================================
 	IEnumerator ieAccountRegularPriceEnd()
 	{
-		// Closes without the button sound, and IsOnAccount is left as it was.
+		// Closes without the button sound, clearing IsOnAccount as the button entry does.
 		yield return new WaitForSeconds (1f);
+		IsOnAccount = false;
 		CloseAccount (false);
 		MyEffect.FadeOutReverseNGUI (1.0f);
 	}

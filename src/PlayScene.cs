@@ -32,6 +32,7 @@ public partial class PlayScene : MonoBehaviour {
 	private float _endLabelWaitTime = 1f;
 	[EasyEditor.Inspector(group = "Play Content")]
 	public float PlaySeconds;
+	private float _playTimer = 0f;
 
 	// 機能フラグ
 	private bool _isPoliceAppear;
@@ -393,6 +394,17 @@ public partial class PlayScene : MonoBehaviour {
 	//===============================================================
 	void Update ()
 	{
+		// The day's clock runs on scaled time from EndDayStart: the yandere may come from half of
+		// the day, and at PlaySeconds the guests stop and the day closes.
+		if (isStartEffectEnd && !IsGuestGenEnd) {
+			_playTimer += Time.deltaTime;
+			IsYandereAppearTime = _playTimer >= PlaySeconds / 2f;
+			if (_playTimer >= PlaySeconds) {
+				IsGuestGenEnd = true;
+				PlayEndState ();
+			}
+		}
+
 		// 営業終了演出の売上集計
 		if (_isDayEnd && !_isAggregate) {
 			// 正規売上の集計
@@ -1100,7 +1112,7 @@ public partial class PlayScene : MonoBehaviour {
 			genOutGuestExec (_isIn, CombiType.Solo);
 		} else if (_combiProbValSolo < _combiProbVal && _combiProbVal <= _combiProbValDuo) {
 			// 二人
-			if (_isGenEnableSolo == false && _isIn) {
+			if (_isGenEnableDuo == false && _isIn) {
 				genOutGuestExec (_isIn, CombiType.Solo);
 			} else {
 				genOutGuestExec (_isIn, CombiType.Duo);

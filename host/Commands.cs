@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The typed commands of the start: tap, wait and show. Each command runs one frame after it.
+/// </summary>
+public static class Commands
+{
+    // Editor-wired buttons of the header and pause panel belong to the UI group; the rest to Game.
+    private static readonly HashSet<string> uiMethods = new HashSet<string> { "MoveSide", "GoBackHome", "PauseContinue", "PausePlayEnd", "twitterMove", "lineMove" };
+
+    public static string Run(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
+        string output;
+        switch (words[0])
+        {
+            case "tap":
+                output = words.Length < 2 ? "tap PATH | tap [OBJECT:]METHOD [ARG]"
+                    : words[1].Contains("/") ? TapPath(words[1]) : TapMethod(words[1], words.Length > 2 ? words[2] : null);
+                break;
+            case "wait":
+                float seconds;
+                if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return "wait SECONDS";
+                for (int i = 0, n = (int)Math.Round(seconds / Engine.FrameSeconds); i < n; i++) Engine.Frame();
+                output = "";
+                break;
+            case "show":
+                output = Show();
+                break;
+            default:
+                return "unknown command: " + words[0];
+        }
+        Engine.Frame();
+        return output;
+    }
+
+    /// <summary>A tap on the active object at the path; "PATH#2" is the second of several with that path.</summary>
+    private static string TapPath(string path)
+    {
+        int hash = path.LastIndexOf('#'), nth = 1;
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+        foreach (GameObject go in Active())
+        {
+            if (PathOf(go) != path || --nth > 0) continue;
+            return Engine.Tap(go) ? "" : path + " cannot be tapped now";
+        }
+        return "no active object at " + path;
+    }
+
+    /// <summary>A tap on a button wired in the editor, through MyButton's dispatch and lock.</summary>
+    private static string TapMethod(string spec, string arg)
+    {
+        int colon = spec.IndexOf(':');
+        GameObject target = null;
+        if (colon >= 0)
+        {
+            string rootName = spec.Substring(0, colon);
+            target = Array.Find(Engine.Roots, r => r.name == rootName && r.activeInHierarchy);
+            if (target == null) return "no root object " + rootName;
+        }
+        string method = spec.Substring(colon + 1);
+        int number;
+        MyButtonArgumentType type = arg == null ? MyButtonArgumentType.None
+            : int.TryParse(arg, out number) ? MyButtonArgumentType.Int : MyButtonArgumentType.String;
+        int.TryParse(arg, out number);
+
+        MyButton button = Engine.NewAsset("EditorButton").AddComponent<MyButton>();
+        button.ButtonType = uiMethods.Contains(method) ? MyButtonType.UI : MyButtonType.Game;
+        button.SetMethod(MyButtonTargetType.SceneManager, target, method, type, arg, number);
+        button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return "";
+    }
+
+    /// <summary>The scene's name, each active label as "path: text", then each active button and its method.</summary>
+    public static string Show()
+    {
+        StringBuilder text = new StringBuilder(Engine.SceneName).Append('\n');
+        List<GameObject> active = Active();
+        foreach (GameObject go in active)
+        {
+            UILabel label = Find<UILabel>(go);
+            if (label != null) text.Append(PathOf(go)).Append(": ").Append(label.text.Replace("\r", "").Replace("\n", "\\n")).Append('\n');
+        }
+        Dictionary<string, int> seen = new Dictionary<string, int>();
+        foreach (GameObject go in active)
+        {
+            MyButton button = Find<MyButton>(go);
+            string method = button == null ? null : (string)Field(button, "methodName");
+            if (string.IsNullOrEmpty(method)) continue;
+            object argType = Field(button, "argumentType");
+            string arg = argType.ToString() == "Int" ? " " + Field(button, "argumentInt") : argType.ToString() == "String" ? " " + Field(button, "argumentString") : "";
+            Collider box = Find<Collider>(go);
+            bool on = button.enabled && (box == null || box.enabled);
+            string path = PathOf(go);
+            seen[path] = seen.ContainsKey(path) ? seen[path] + 1 : 1;
+            text.Append("[button] ").Append(path).Append(seen[path] > 1 ? "#" + seen[path] : "").Append(" -> ").Append(method).Append(arg).Append(on ? "" : " (off)").Append('\n');
+        }
+        return text.ToString();
+    }
+
+    private static T Find<T>(GameObject go) where T : Component
+    {
+        T found;
+        return go.TryGetComponent(out found) ? found : null;
+    }
+
+    private static object Field(object target, string name)
+    {
+        return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+    }
+
+    private static List<GameObject> Active()
+    {
+        List<GameObject> list = new List<GameObject>();
+        foreach (GameObject root in Engine.Roots) Collect(root, list);
+        return list;
+    }
+
+    private static void Collect(GameObject go, List<GameObject> list)
+    {
+        if (!go.activeInHierarchy) return;
+        list.Add(go);
+        foreach (Transform child in go.transform) Collect(child.gameObject, list);
+    }
+
+    public static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        return path;
+    }
+}
