@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -130,6 +131,28 @@ static class Game
         first.CopyTo(all, 0);
         more.CopyTo(all, first.Length);
         return all;
+    }
+
+    /// <summary>Bills the open account at the given number of 10,000s; a whine is settled with item 4.</summary>
+    public static void Bill(int units)
+    {
+        Do("tap AddScamPrice " + units, "tap Root/MCContainer1/AccountPanel/Account(Clone)/BtnAccount");
+        if (Show().Contains("Whine(Clone)/BtnItem4")) Do("tap Root/MCContainer1/AccountPanel/Whine(Clone)/BtnItem4", "wait 4");
+    }
+
+    /// <summary>The active objects of that name.</summary>
+    public static List<GameObject> Objects(string name)
+    {
+        List<GameObject> found = new List<GameObject>();
+        foreach (GameObject root in Engine.Roots) Collect(root, name, found);
+        return found;
+    }
+
+    private static void Collect(GameObject go, string name, List<GameObject> found)
+    {
+        if (!go.activeInHierarchy) return;
+        if (go.name == name) found.Add(go);
+        foreach (Transform child in go.transform) Collect(child.gameObject, name, found);
     }
 
     public static UserData User { get { return AppDataManager.IS.User; } }
