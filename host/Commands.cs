@@ -13,6 +13,14 @@ public static class Commands
     // Editor-wired buttons of the header and pause panel belong to the UI group; the rest to Game.
     private static readonly HashSet<string> uiMethods = new HashSet<string> { "MoveSide", "GoBackHome", "PauseContinue", "PausePlayEnd", "twitterMove", "lineMove" };
 
+    // Panels that cover the screen, lowest first: while one is shown, a tap reaches only the
+    // topmost one's buttons, as NGUI's raycast stops at the panel in front.
+    private static readonly string[] panels =
+    {
+        "PanelDayEnd", "OrderPanel", "AccountPanel", "PanelPause", "YanderePanel(Clone)", "PoliceAppear(Clone)",
+        "HostDetailPanel(Clone)", "ProductDetail(Clone)", "MovieAdYandere", "EffectEmproyment", "LockWindow", "TutorialWindow",
+    };
+
     public static string Run(string line)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -48,7 +56,8 @@ public static class Commands
         foreach (GameObject go in Active())
         {
             if (PathOf(go) != path || --nth > 0) continue;
-            return Engine.Tap(go) ? "" : path + " cannot be tapped now";
+            GameObject panel = TopPanel();
+            return Covered(go, panel) ? path + " is behind " + panel.name : Engine.Tap(go) ? "" : path + " cannot be tapped now";
         }
         return "no active object at " + path;
     }
@@ -88,6 +97,7 @@ public static class Commands
             if (label != null) text.Append(PathOf(go)).Append(": ").Append(label.text.Replace("\r", "").Replace("\n", "\\n")).Append('\n');
         }
         Dictionary<string, int> seen = new Dictionary<string, int>();
+        GameObject panel = TopPanel();
         foreach (GameObject go in active)
         {
             MyButton button = Find<MyButton>(go);
@@ -96,12 +106,30 @@ public static class Commands
             object argType = Field(button, "argumentType");
             string arg = argType.ToString() == "Int" ? " " + Field(button, "argumentInt") : argType.ToString() == "String" ? " " + Field(button, "argumentString") : "";
             Collider box = Find<Collider>(go);
-            bool on = button.enabled && (box == null || box.enabled);
+            bool on = button.enabled && (box == null || box.enabled) && !Covered(go, panel);
             string path = PathOf(go);
             seen[path] = seen.ContainsKey(path) ? seen[path] + 1 : 1;
             text.Append("[button] ").Append(path).Append(seen[path] > 1 ? "#" + seen[path] : "").Append(" -> ").Append(method).Append(arg).Append(on ? "" : " (off)").Append('\n');
         }
         return text.ToString();
+    }
+
+    private static GameObject TopPanel()
+    {
+        List<GameObject> active = Active();
+        for (int i = panels.Length - 1; i >= 0; i--)
+        {
+            GameObject panel = active.Find(go => go.name == panels[i]);
+            if (panel != null) return panel;
+        }
+        return null;
+    }
+
+    private static bool Covered(GameObject go, GameObject panel)
+    {
+        if (panel == null) return false;
+        for (Transform t = go.transform; t != null; t = t.parent) if (t.gameObject == panel) return false;
+        return true;
     }
 
     private static T Find<T>(GameObject go) where T : Component

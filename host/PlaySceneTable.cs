@@ -375,12 +375,14 @@ static class PlaySceneTable
         Btn(account, "BtnRegular", "AccountRegular", Game);
         GuestImages(account);
 
+        // A whining guest is talked round with an item, or given the regular price.
         GameObject whine = Prefab("Prefabs/Play/Account/Whine");
         for (int i = 1; i <= 4; i++)
         {
             Sprite(whine, "BtnItem" + i);
             Button(SceneTable.Child(whine, "BtnItem" + i), null, Game);
         }
+        Btn(whine, "BtnRegular", "AccountRegular", Game);
         GuestImages(whine);
 
         GameObject success = Prefab("Prefabs/Play/Account/ScamSuccess");

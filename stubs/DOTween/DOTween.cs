@@ -201,7 +201,9 @@ namespace DG.Tweening
             foreach (Tween t in tweens.ToArray())
             {
                 if (t.killed || !t.isPlaying) continue;
-                t.Advance(t.isIndependentUpdate ? unscaledDt : dt);
+                // As DOTween's safe mode: a tween whose target is gone is logged and killed.
+                try { t.Advance(t.isIndependentUpdate ? unscaledDt : dt); }
+                catch (Exception ex) { Engine.LogException(ex); t.killed = true; }
             }
             tweens.RemoveAll(t => t.killed);
         }
