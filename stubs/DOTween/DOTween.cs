@@ -29,6 +29,7 @@ namespace DG.Tweening
         internal virtual void Advance(float dt)
         {
             if (TargetGone) { killed = true; return; }
+            if (completed) return;
             if (delayElapsed < delay)
             {
                 delayElapsed += dt;
@@ -82,7 +83,7 @@ namespace DG.Tweening
         private readonly Action<Vector3> setter;
         private readonly Func<Vector3, Vector3> endFrom;
         private readonly float shake;
-        private readonly System.Random random = new System.Random();
+        private static readonly System.Random random = new System.Random();
         private Vector3 from, to;
 
         internal Tweener(Transform target, Func<Vector3> getter, Action<Vector3> setter, Func<Vector3, Vector3> endFrom, float duration, float shake = 0f)
