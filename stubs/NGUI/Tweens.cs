@@ -36,8 +36,6 @@ public abstract class UITweener : MonoBehaviour
     private bool mStarted;
     private float mDelayLeft;
 
-    public float tweenFactor { get { return mFactor; } }
-
     private void Update()
     {
         float dt = Time.unscaledDeltaTime;

@@ -400,11 +400,7 @@ namespace UnityEngine
         private static void Triggers()
         {
             List<BoxCollider> live = colliders.FindAll(c => !c.isDestroyed && c.enabled && c.gameObject.activeInHierarchy);
-            Vector3[] centers = live.ConvertAll(c =>
-            {
-                Vector3 p = c.transform.position;
-                return new Vector3(p.x + c.center.x, p.y + c.center.y, 0f);
-            }).ToArray();
+            Vector3[] centers = live.ConvertAll(c => c.transform.position).ToArray();
             HashSet<long> now = new HashSet<long>();
             for (int i = 0; i < live.Count; i++)
             {

@@ -34,11 +34,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent { get { return parentTransform; } }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
