@@ -74,10 +74,9 @@ public static class Commands
             if (target == null) return "no root object " + rootName;
         }
         string method = spec.Substring(colon + 1);
-        int number;
+        int number = 0;
         MyButtonArgumentType type = arg == null ? MyButtonArgumentType.None
             : int.TryParse(arg, out number) ? MyButtonArgumentType.Int : MyButtonArgumentType.String;
-        int.TryParse(arg, out number);
 
         MyButton button = Engine.NewAsset("EditorButton").AddComponent<MyButton>();
         button.ButtonType = uiMethods.Contains(method) ? MyButtonType.UI : MyButtonType.Game;
