@@ -53,10 +53,11 @@ public static class Commands
     {
         int hash = path.LastIndexOf('#'), nth = 1;
         if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
-        foreach (GameObject go in Active())
+        List<GameObject> active = Active();
+        foreach (GameObject go in active)
         {
             if (PathOf(go) != path || --nth > 0) continue;
-            GameObject panel = TopPanel();
+            GameObject panel = TopPanel(active);
             return Covered(go, panel) ? path + " is behind " + panel.name : Engine.Tap(go) ? "" : path + " cannot be tapped now";
         }
         return "no active object at " + path;
@@ -96,7 +97,7 @@ public static class Commands
             if (label != null) text.Append(PathOf(go)).Append(": ").Append(label.text.Replace("\r", "").Replace("\n", "\\n")).Append('\n');
         }
         Dictionary<string, int> seen = new Dictionary<string, int>();
-        GameObject panel = TopPanel();
+        GameObject panel = TopPanel(active);
         foreach (GameObject go in active)
         {
             MyButton button = Find<MyButton>(go);
@@ -113,9 +114,8 @@ public static class Commands
         return text.ToString();
     }
 
-    private static GameObject TopPanel()
+    private static GameObject TopPanel(List<GameObject> active)
     {
-        List<GameObject> active = Active();
         for (int i = panels.Length - 1; i >= 0; i--)
         {
             GameObject panel = active.Find(go => go.name == panels[i]);
