@@ -14,9 +14,12 @@ public static class Commands
     private static readonly HashSet<string> uiMethods = new HashSet<string> { "MoveSide", "GoBackHome", "PauseContinue", "PausePlayEnd", "twitterMove", "lineMove" };
 
     // Panels that cover the screen, lowest first: while one is shown, a tap reaches only the
-    // topmost one's buttons, as NGUI's raycast stops at the panel in front.
+    // topmost one's buttons, as NGUI's raycast stops at the panel in front. A Top content screen
+    // is shown with its header and its list, named after it.
     private static readonly string[] panels =
     {
+        "ContentEmproyment ScrollEmproyment ContentHeader", "ContentGradeup", "ContentPurchase ContentPurchaseList ContentHeader",
+        "ContentMenu", "ContentCredit", "ContentHelp ContentHeaderHelp ScrollHelp",
         "PanelDayEnd", "OrderPanel", "AccountPanel", "PanelPause", "YanderePanel(Clone)", "PoliceAppear(Clone)",
         "HostDetailPanel(Clone)", "ProductDetail(Clone)", "MovieAdYandere", "EffectEmproyment", "LockWindow", "TutorialWindow",
     };
@@ -57,8 +60,8 @@ public static class Commands
         foreach (GameObject go in active)
         {
             if (PathOf(go) != path || --nth > 0) continue;
-            GameObject panel = TopPanel(active);
-            return Covered(go, panel) ? path + " is behind " + panel.name : Engine.Tap(go) ? "" : path + " cannot be tapped now";
+            List<GameObject> panel = TopPanel(active);
+            return Covered(go, panel) ? path + " is behind " + panel[0].name : Engine.Tap(go) ? "" : path + " cannot be tapped now";
         }
         return "no active object at " + path;
     }
@@ -86,7 +89,7 @@ public static class Commands
         return "";
     }
 
-    /// <summary>The scene's name, each active label as "path: text", then each active button and its method.</summary>
+    /// <summary>The scene's name, each active label as "path: text" and gauge as "path: NN%", then each active button and its method.</summary>
     public static string Show()
     {
         StringBuilder text = new StringBuilder(Engine.SceneName).Append('\n');
@@ -95,9 +98,11 @@ public static class Commands
         {
             UILabel label = Find<UILabel>(go);
             if (label != null) text.Append(PathOf(go)).Append(": ").Append(label.text.Replace("\r", "").Replace("\n", "\\n")).Append('\n');
+            UISprite gauge = go.name.Contains("Guage") ? Find<UISprite>(go) : null;
+            if (gauge != null) text.Append(PathOf(go)).Append(": ").Append(Math.Round(gauge.fillAmount * 100f)).Append("%\n");
         }
         Dictionary<string, int> seen = new Dictionary<string, int>();
-        GameObject panel = TopPanel(active);
+        List<GameObject> panel = TopPanel(active);
         foreach (GameObject go in active)
         {
             MyButton button = Find<MyButton>(go);
@@ -114,20 +119,23 @@ public static class Commands
         return text.ToString();
     }
 
-    private static GameObject TopPanel(List<GameObject> active)
+    private static List<GameObject> TopPanel(List<GameObject> active)
     {
         for (int i = panels.Length - 1; i >= 0; i--)
         {
-            GameObject panel = active.Find(go => go.name == panels[i]);
-            if (panel != null) return panel;
+            string[] names = panels[i].Split(' ');
+            if (!active.Exists(go => go.name == names[0])) continue;
+            List<GameObject> shown = active.FindAll(go => Array.IndexOf(names, go.name) >= 0);
+            shown.Sort((a, b) => Array.IndexOf(names, a.name) - Array.IndexOf(names, b.name));
+            return shown;
         }
         return null;
     }
 
-    private static bool Covered(GameObject go, GameObject panel)
+    private static bool Covered(GameObject go, List<GameObject> panel)
     {
         if (panel == null) return false;
-        for (Transform t = go.transform; t != null; t = t.parent) if (t.gameObject == panel) return false;
+        for (Transform t = go.transform; t != null; t = t.parent) if (panel.Contains(t.gameObject)) return false;
         return true;
     }
 

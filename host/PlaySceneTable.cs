@@ -144,7 +144,7 @@ static class PlaySceneTable
         return door;
     }
 
-    /// <summary>A passer-by: walks across outside; a tap fills the madam gauge.</summary>
+    /// <summary>A passer-by: walks across outside; a tap on its sparkle fills the madam gauge.</summary>
     private static GameObject GuestOut()
     {
         GameObject go = Template("GuestOutParrent");
@@ -156,7 +156,6 @@ static class PlaySceneTable
             new OutGuestMovePattern { LeftPosition = V(-600f, -100f), RightPosition = V(600f, -100f) },
             new OutGuestMovePattern { LeftPosition = V(-600f, -160f), RightPosition = V(600f, -160f) },
         };
-        Button(go, "AddMadamGuage", Game, null, go);
         Box(go, 40f, 40f);
         go.AddComponent<DepthAdjustParrent>();
         GameObject img = Obj("ImgGuest", go);
@@ -165,6 +164,8 @@ static class PlaySceneTable
         GameObject effect = Obj("Effect", img);
         effect.AddComponent<UISprite>();
         effect.AddComponent<UISpriteAnimation>();
+        Button(effect, "AddMadamGuage", Game, null, go);
+        Box(effect, 40f, 40f);
         return go;
     }
 

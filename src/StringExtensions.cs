@@ -6,7 +6,7 @@ using System.Globalization;
 /// </summary>
 public static class StringExtensions {
 
-	private static readonly string[] units = { "", "万", "億", "兆", "京" };
+	private static readonly string[] units = { "", "万", "亿", "兆", "京" };
 
 	/// <summary>
 	/// A number for display: 1234567 gives "1,234,567", or with isUnit "123万4567".

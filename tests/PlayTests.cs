@@ -151,10 +151,14 @@ public class PlayTests
         // Four hosts leave room for the madam when she comes.
         Game.StartDay("MadamPer", "70", "Host3Release", 1, "Host3Employment", 1, "Host4Release", 1, "Host4Employment", 1);
         Game.Do("tap MoveSide", "wait 0.4");
-        Game.Tap("GuestOutParrent(Clone) -> AddMadamGuage");
+        Game.Tap("GuestOutParrent(Clone)/ImgGuest/Effect -> AddMadamGuage");
+        Game.Do("wait 1");
         Assert.Equal(90f, Game.User.MadamPer);
+        Assert.Contains("PlayHeader/GuageMadam/ImgGuage: 90%", Game.Show());
+        // The sparkle is gone with its tap; the walker itself takes none.
+        Assert.DoesNotContain("GuestOutParrent(Clone) -> AddMadamGuage", Game.Show());
         Assert.False(Game.Play.IsMadam);
-        Game.Tap("GuestOutParrent(Clone)#2 -> AddMadamGuage");
+        Game.Tap("GuestOutParrent(Clone)/ImgGuest/Effect -> AddMadamGuage");
         Assert.True(Game.Play.IsMadam || Game.User.MadamPer == 0f);
         for (int i = 0; i < 60 && !Game.Objects("GuestOutParrent(Clone)").Any(g => g.GetComponent<GuestOut>().GuestID == 99); i++) Game.Do("wait 1");
         Assert.Equal(0f, Game.User.MadamPer);

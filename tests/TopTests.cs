@@ -169,6 +169,8 @@ public class TopTests
         Assert.Contains("Question/LabelQuestion: 怎样才能赚钱？", help);
         Assert.Contains("Answer/LabelAnswer: 客人坐下后点击牛郎指派过去。\\n点单后提供库存商品， 结算时决定要价。", help);
         Assert.DoesNotContain("CommonHeader", help);
+        Assert.Contains("MenuBar/BtnHelp -> DisplayContent Help (off)", help);
+        Assert.EndsWith("is behind ContentHelp", Game.Do("tap " + Menu + "Menu"));
         Game.Do("tap Root/UCContainer1/ContentHeaderHelp/BtnClose");
         Assert.DoesNotContain("LabelQuestion", Game.Show());
         Assert.Contains("CommonHeader", Game.Show());
