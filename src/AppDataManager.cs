@@ -457,7 +457,7 @@ public class AppDataManager : MonoBehaviour
             {
                 data.IsRelease = true;
             }
-            else if (dataList[data.ReleaseRelationProductID - 1].TotalSalesCount >= data.ReleaseRelationProductSalesCount)
+            else if (data.ReleaseRelationProductID != 0 && dataList[data.ReleaseRelationProductID - 1].TotalSalesCount >= data.ReleaseRelationProductSalesCount)
             {
                 data.IsRelease = true;
             }

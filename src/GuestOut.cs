@@ -95,6 +95,11 @@ public class GuestOut : MonoBehaviour
 
     void Awake()
     {
+        // The scene manager is looked up by tag only when no one assigned gcPlay.
+        if (this.gcPlay == null)
+        {
+            this.gcPlay = GameObject.FindWithTag("SceneManager").gameObject.GetComponent<PlayScene>();
+        }
 
         // In normal mode, each GuestID 99 passer-by raises IsMadamAppearCount and restarts the
         // special BGM.
@@ -126,13 +131,6 @@ public class GuestOut : MonoBehaviour
             this.IsIn = true;
             this.entrancePause();
             return;
-        }
-
-        // The scene manager is looked up by tag only when no one assigned gcPlay, but the
-        // bubble-mode check above already reads gcPlay.
-        if (this.gcPlay == null)
-        {
-            this.gcPlay = GameObject.FindWithTag("SceneManager").gameObject.GetComponent<PlayScene>();
         }
 
         this.charaTRS = this.transform.FindChild("ImgGuest").gameObject.transform;

@@ -18,6 +18,7 @@ public class HostInJurtTimer : MonoBehaviour {
 	/// 有効にされた時にスタートが動く
 	/// </summary>
 	void OnEnable() {
+		CancelInvoke ("setTimeLabel");
 		hostData = AppDataManager.IS.GetHostData(hostID);
 		setTimeLabel ();
 	}

@@ -692,7 +692,7 @@ public partial class PlayScene
 		ServiceState _serviceState = getServiceState (_openOrderListID);
 
 		// ぼったくり成功係数を算出
-		float _scamMagnification = getScamMagnification (calcScamPrice () - _serviceState.Sale.RegularPrice, _serviceState.Sale.RegularPrice + _serviceState.Sale.HostChargePrice);
+		float _scamMagnification = getScamMagnification (calcScamPrice () - (_serviceState.Sale.RegularPrice + _serviceState.Sale.HostChargePrice), _serviceState.Sale.RegularPrice + _serviceState.Sale.HostChargePrice);
 		float _guestClaimCalc = getGuestClaimCalc (_openOrderListID);
 		// The item lowers the base by its reduction value, with a floor of 0.
 		float _whineRate = getWhineRateBase (_scamMagnification) - getWhineItemDownPer (itemCutInEndItemNum);

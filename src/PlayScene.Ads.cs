@@ -126,6 +126,7 @@ public partial class PlayScene
             MyAudioManager.IS.Play ("SE_don");
             StartCoroutine (ieYandereFlashEnd ());
             // The flash then leads into the walk toward the target.
+            _yanderePanelGenObj.transform.FindChild ("Serifu/BtnTap").gameObject.GetComponent<BoxCollider> ().enabled = false;
             MyButtonManager.IS.SetUseState (false);
             MyButtonManager.IS.SetUseState (true, MyButtonType.Game);
             break;

@@ -98,7 +98,6 @@ public partial class PlayScene
 		// 注文カットイン
 		bool _hostCutInFlg = false;
 		createOrder (_openOrderListID, ref _hostCutInFlg);
-		_hostCutInFlg = false;
 
 		// サービス停止状態にする
 		if (_hostCutInFlg) {

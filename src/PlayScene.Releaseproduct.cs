@@ -79,10 +79,10 @@ public partial class PlayScene
         {
             foreach (ServiceState _serviceData in _listServiceState)
             {
-                _outputMsg = "[ServiceState:" + _serviceData.ID + "]\n";
+                _outputMsg += "[ServiceState:" + _serviceData.ID + "]\n";
                 _outputMsg += "    结束:" + _serviceData.IsEnd + "\n";
                 _outputMsg += "    组合:" + _serviceData.CType.ToString() + "\n";
-                _outputMsg += "    点击领域:" + _serviceData.TapArea.name + "\n";
+                _outputMsg += "    点击领域:" + (_serviceData.TapArea != null ? _serviceData.TapArea.name : "NULL") + "\n";
 
                 foreach (var _item2 in _serviceData.listSeviceData.Select((val, index) => new { val, index }))
                 {

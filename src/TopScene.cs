@@ -104,10 +104,11 @@ public class TopScene : MonoBehaviour
         // バナーチェック
         AdsManager.instance.ctrlShowBanner(1);
 
-        // The Ending scene load is requested, but the rest of Start still runs in this frame.
+        // The Ending scene load is requested, and the rest of Start does not run.
         if (AppDataManager.IS.User.IsEnding)
         {
             AppManager.IS.LoadScene("Ending");
+            return;
         }
 
         // BGM再生

@@ -104,6 +104,17 @@ public class PlayTests
     }
 
     [Fact]
+    public void AWhineItemWeighsTheMarkupAgainstTheChargeToo()
+    {
+        // Host 16's charge is the bill; seven times it is a markup of 6, which item 4 always settles.
+        Game.StartDay("Host16Release", 1, "Host16Employment", 1, "HaveMoney", "5000000");
+        foreach (GuestData guest in AppDataManager.IS.ListGuest) guest.ClaimCalc = 10f;
+        int total = Game.OpenBill(Game.SeatGuest(16));
+        Game.Bill(total * 7 / 10000);
+        Assert.NotNull(Game.Label(Account + "ScamSuccess(Clone)/LabelPayMoney"));
+    }
+
+    [Fact]
     public void AMarkupRaisesTheBubbleAndPoliceGauges()
     {
         Game.StartDay("HaveMoney", "5000000");
@@ -227,6 +238,7 @@ public class PlayTests
         Game.Do("tap DebugYandereAppear");
         Game.SeatGuest(1);
         for (int serifu = 1; serifu <= 4; serifu++) Game.Tap("Serifu/BtnTap -> YandereSerifu " + serifu);
+        Assert.Contains("cannot be tapped now", Game.Do("tap Root/LCContainer1/PlaySide/InSide/YanderePanel(Clone)/Serifu/BtnTap"));
         Game.Do("tap " + Game.ButtonPath(Game.WaitFor("Damage/BtnTop -> PausePlayEnd Yandere")), "wait 2.6");
         HostData host = AppDataManager.IS.GetHostData(1);
         Assert.True(host.IsInjury);

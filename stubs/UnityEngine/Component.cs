@@ -50,6 +50,12 @@ namespace UnityEngine
         {
             Engine.AddInvoke(this, methodName, time);
         }
+
+        /// <summary>Drops this script's pending calls of that name.</summary>
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvoke(this, methodName);
+        }
     }
 
     public class YieldInstruction { }

@@ -324,6 +324,11 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.timeValue + time, frame = FrameCount + 1 });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            invokes.RemoveAll(e => e.owner == owner && e.method == method);
+        }
+
         // ---- messages ----
 
         private static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
