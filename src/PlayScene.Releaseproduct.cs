@@ -88,7 +88,7 @@ public partial class PlayScene
                 {
                     _outputMsg += "    [ServiceDate:" + _item2.index + "]\n";
                     _outputMsg += "        客ID:" + _item2.val.GuestID.ToString() + "\n";
-                    _outputMsg += "        客Obj:" + _item2.val.GuestObj.ToString() + "\n";
+                    _outputMsg += "        客Obj:" + (_item2.val.GuestObj != null ? _item2.val.GuestObj.ToString() : "NULL") + "\n";
                     _outputMsg += "        要素号码:" + _item2.val.ElementNum.ToString() + "\n";
                     _outputMsg += "        席ID:" + _item2.val.SeatID.ToString() + "\n";
                     _outputMsg += "        着席フラグ:" + _item2.val.SitFlg + "\n";
