@@ -476,7 +476,7 @@ public class TopScene : MonoBehaviour
                 string costUnit = null;
                   // Cost is shown in units of 10,000 yen, or 100,000,000 yen at 10,000 of those or
                   // more. Example: 250,000,000 gives 25000, then 2.5 and the 亿 unit.
-                  float cost = ((float)getHostCost(data) / (float)10000);
+                  float cost = ((float)getHostCost(data) / 10000f);
 
                 if (cost >= 10000)
                 {
@@ -699,8 +699,7 @@ public class TopScene : MonoBehaviour
                     cost = (int)(cost * host.LvUpCostRate);
                 }
             }
-            int returnCost = (int)(cost / 1000) * 1000;
-            return returnCost;
+            return (int)(cost / 1000) * 1000;
         }
         else
         {
@@ -784,7 +783,7 @@ public class TopScene : MonoBehaviour
 
         // コストの単位を決める
         string costUnit = null;
-        float cost = ((float)getHostCost(data) / (float)10000);
+        float cost = ((float)getHostCost(data) / 10000f);
 
         if (cost >= 10000)
         {
@@ -963,35 +962,35 @@ public class TopScene : MonoBehaviour
         }
         Vector2 pos = new Vector2(_x, _y);
 
-        GameObject produceIconObj = null;
+        GameObject productIconObj = null;
 
         // 親オブジェクトを判別して生成する
         switch (product.Type)
         {
             case ProductType.Drink:
-                produceIconObj = MyObjectNGUI.InstantiateNGUI(ref purchaseDrinkParrent, "Prefabs/ContentPurchase/ProductIconBase", Vector3.one, pos);
+                productIconObj = MyObjectNGUI.InstantiateNGUI(ref purchaseDrinkParrent, "Prefabs/ContentPurchase/ProductIconBase", Vector3.one, pos);
                 break;
             case ProductType.Food:
-                produceIconObj = MyObjectNGUI.InstantiateNGUI(ref purchaseFoodParrent, "Prefabs/ContentPurchase/ProductIconBase", Vector3.one, pos);
+                productIconObj = MyObjectNGUI.InstantiateNGUI(ref purchaseFoodParrent, "Prefabs/ContentPurchase/ProductIconBase", Vector3.one, pos);
                 break;
             case ProductType.Dessert:
-                produceIconObj = MyObjectNGUI.InstantiateNGUI(ref purchaseDessertParrent, "Prefabs/ContentPurchase/ProductIconBase", Vector3.one, pos);
+                productIconObj = MyObjectNGUI.InstantiateNGUI(ref purchaseDessertParrent, "Prefabs/ContentPurchase/ProductIconBase", Vector3.one, pos);
                 break;
         }
 
         // オブジェクト名称を付ける
-        produceIconObj.name = "Product" + product.Type.ToString() + product.ID.ZeroFill(2);
+        productIconObj.name = "Product" + product.Type.ToString() + product.ID.ZeroFill(2);
 
-        produceIconObj.transform.FindChild("ImgProduct").gameObject.GetComponent<UISprite>().spriteName = "Iconshop_" + product.Type.ToString().ToLower() + "_" + product.ID.ZeroFill(2);
-        produceIconObj.transform.FindChild("LabelPrice").gameObject.GetComponent<UILabel>().text = product.BuyPrice.ToString().JpDigit(true) + "円";
-        produceIconObj.transform.FindChild("LabelStockNum").gameObject.GetComponent<UILabel>().text = product.StockNum.ToString();
+        productIconObj.transform.FindChild("ImgProduct").gameObject.GetComponent<UISprite>().spriteName = "Iconshop_" + product.Type.ToString().ToLower() + "_" + product.ID.ZeroFill(2);
+        productIconObj.transform.FindChild("LabelPrice").gameObject.GetComponent<UILabel>().text = product.BuyPrice.ToString().JpDigit(true) + "円";
+        productIconObj.transform.FindChild("LabelStockNum").gameObject.GetComponent<UILabel>().text = product.StockNum.ToString();
 
         if (!product.IsRelease)
         {
-            produceIconObj.transform.FindChild("ImgLock").gameObject.SetActive(true);
+            productIconObj.transform.FindChild("ImgLock").gameObject.SetActive(true);
         }
 
-        produceIconObj.GetComponent<MyButton>().SetMethod(MyButtonTargetType.SceneManager, null, "DisplayPurchaseDetail", MyButtonArgumentType.Int, null, product.ID);
+        productIconObj.GetComponent<MyButton>().SetMethod(MyButtonTargetType.SceneManager, null, "DisplayPurchaseDetail", MyButtonArgumentType.Int, null, product.ID);
     }
 
     // 個別商品画面のストック数量を更新するメソッド
@@ -1072,7 +1071,6 @@ public class TopScene : MonoBehaviour
         productBuyNum = 0;
         productBuyMaxNum = 0;
 
-        ProductData product = null;
         ProductData releaseProduct = null;
         productDetail = null;
         // Drinks are counted in cups and food and desserts in plates, in the locked message.
@@ -1139,15 +1137,15 @@ public class TopScene : MonoBehaviour
     private void calcProductBuyMaxNum()
     {
         // 所持金で買える限界数を計算する
-        ulong haveMoney = AppDataManager.IS.User.HaveMoney / (ulong)productDetail.BuyPrice;
+        ulong buyableNum = AppDataManager.IS.User.HaveMoney / (ulong)productDetail.BuyPrice;
         // ストック数量を足して上限を超えていれば差分を取る
-        if (haveMoney > (ulong)(AppDataManager.IS.ProductStockMaxNum - productDetail.StockNum))
+        if (buyableNum > (ulong)(AppDataManager.IS.ProductStockMaxNum - productDetail.StockNum))
         {
             productBuyMaxNum = AppDataManager.IS.ProductStockMaxNum - productDetail.StockNum;
         }
         else
         {
-            productBuyMaxNum = (int)haveMoney;
+            productBuyMaxNum = (int)buyableNum;
         }
     }
 
@@ -1258,8 +1256,6 @@ public class TopScene : MonoBehaviour
         productBuyNum = 0;
         productBuyMaxNum = 0;
 
-        ProductData product = null;
-        ProductData releaseProduct = null;
         productDetail = null;
 
         Destroy(productDetailObj);
@@ -1813,7 +1809,7 @@ public class TopScene : MonoBehaviour
     private void ResizeHeight(UILabel label)
     {
         int line = 1; // 行数
-        int num = 0; // １行あたりの文字数
+        int lineCharNum = 0; // １行あたりの文字数
         // Estimates how many characters fit on a line from the width and the character step; a
         // width smaller than one character step makes this 0.
         int maxNum = label.width / (label.fontSize + label.spacingX); // 一行辺りの最大文字数
@@ -1823,19 +1819,19 @@ public class TopScene : MonoBehaviour
         {
             if (text[i] != '\n')
             {
-                num++;
+                lineCharNum++;
 
                 // Wraps when the count reaches the line maximum, which ignores word breaks and
                 // characters of different widths.
-                if (num >= maxNum)
+                if (lineCharNum >= maxNum)
                 {
-                    num = 0;
+                    lineCharNum = 0;
                     line++;
                 }
             }
             else
             {
-                num = 0;
+                lineCharNum = 0;
                 line++;
             }
         }
@@ -1975,9 +1971,9 @@ public class TopScene : MonoBehaviour
                 tutorialArrow = MyObjectNGUI.InstantiateNGUI("LCContainer1", "Prefabs/Top/TutorialArrowStart");
                 break;
             case "HostScout":   // ホストスカウト用チュートリアル
-                GameObject tmpObj = scrollEmproyment.transform.FindChild("Table").gameObject;
-                tutorialArrow = MyObjectNGUI.InstantiateNGUI(ref tmpObj, "Prefabs/Top/TutorialArrowHostScout");
-                tmpObj = null;
+                GameObject tableObj = scrollEmproyment.transform.FindChild("Table").gameObject;
+                tutorialArrow = MyObjectNGUI.InstantiateNGUI(ref tableObj, "Prefabs/Top/TutorialArrowHostScout");
+                tableObj = null;
                 break;
             case "ShopOpen":    // ゲームストア開始用チュートリアル
                 tutorialArrow = MyObjectNGUI.InstantiateNGUI("LCContainer1", "Prefabs/Top/TutorialArrowShopOpen");
