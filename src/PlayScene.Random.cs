@@ -13,8 +13,8 @@ public partial class PlayScene
         // Reseeds the global Random before every draw from an incrementing counter, so the results
         // follow from the seed drawn in Awake. Any other use of UnityEngine.Random is affected
         // too.
-        iRandomIntNum++;
-        UnityEngine.Random.seed = iRandomIntNum;
+        randomSeed++;
+        UnityEngine.Random.seed = randomSeed;
         // Range is exclusive at the top for ints, so the +1 makes "to" inclusive; PlayRandom(1,
         // 100) gives 1 to 100.
         int num = UnityEngine.Random.Range (from, to + 1);
@@ -26,8 +26,8 @@ public partial class PlayScene
     //===============================================================
     public float PlayRandom (float from, float to)
     {
-        iRandomIntNum++;
-        UnityEngine.Random.seed = iRandomIntNum;
+        randomSeed++;
+        UnityEngine.Random.seed = randomSeed;
         // The float Range includes both ends, so no adjustment is needed.
         float num = UnityEngine.Random.Range (from, to);
         return num;

@@ -141,7 +141,7 @@ public partial class PlayScene : MonoBehaviour {
 	private int policeState = 0;
 
 	//被炒鱿鱼时的忠告判定用的随机数
-	private int iRandomIntNum = 0;
+	private int randomSeed = 0;
 
 	[SerializeField]
 	private string LINEURL;
@@ -155,7 +155,7 @@ public partial class PlayScene : MonoBehaviour {
 		UnityEngine.Random.seed = System.Environment.TickCount;
 		// Starting value of the counter that PlayRandom increments and reseeds from before every
 		// draw.
-		iRandomIntNum = UnityEngine.Random.Range (0, 100);
+		randomSeed = UnityEngine.Random.Range (0, 100);
 
 		// Timeをストップする
 		Time.timeScale = 0f;
@@ -754,9 +754,9 @@ public partial class PlayScene : MonoBehaviour {
 
 			// The bounds are inclusive, giving 101 outcomes. A rate of 100 always shows the ad
 			// button, and a rate of 0 shows it only on a roll of 0.
-			int _adRate = PlayRandom (0, 100);
+			int _adRoll = PlayRandom (0, 100);
 
-			if(_adRate <= policeMovieAdRate)
+			if(_adRoll <= policeMovieAdRate)
 			{
 				_policePanel.transform.FindChild ("MCPanel/BossyuuMC/LabelFrame/BtnMovieAd").gameObject.SetActive (true);
 			}
@@ -1248,13 +1248,13 @@ public partial class PlayScene : MonoBehaviour {
 
 			// Obj参照
 			_generatedObj [_i] = MyObjectNGUI.InstantiateNGUI (ref _outSide, ref _guestOurPrefab);
-			GuestOut _obj = _generatedObj [_i].GetComponent<GuestOut> ();
+			GuestOut _guestOut = _generatedObj [_i].GetComponent<GuestOut> ();
 
 			// 移動パターン、お客の向きのセット
 			if (_moveNum == -1) {
 				// PlayRandom bounds are inclusive, hence the -1. One pattern and direction are
 				// shared by the whole group so its members walk together.
-				_moveNum = PlayRandom (0, _obj.OutGuestMovePatterns.Length -1);
+				_moveNum = PlayRandom (0, _guestOut.OutGuestMovePatterns.Length -1);
 				_direction = (CharaDirectionOutType)PlayRandom (0, 1);
 			}
 
@@ -1265,32 +1265,32 @@ public partial class PlayScene : MonoBehaviour {
 
 			// 貴婦人判定がある場合は、お客のIDを変更する
 			if (_isYandere) {
-				_obj.IsYandere = true;
+				_guestOut.IsYandere = true;
 			} else if (_isMadam) {
 				// 99 is the madam's guest ID. CloseAccount and createOrder check for it.
 				_guestID = 99;
 			} 
 
 			// 参照したデータを反映
-			_obj.MovePatternID = _moveNum;
-			_obj.CharaDirection = _direction;
-			_obj.IsIn = _isIn;
-			_obj.GuestID = _guestID;
-			_obj.gcPlay = this;
+			_guestOut.MovePatternID = _moveNum;
+			_guestOut.CharaDirection = _direction;
+			_guestOut.IsIn = _isIn;
+			_guestOut.GuestID = _guestID;
+			_guestOut.gcPlay = this;
 
 			// 時間調整
 			if (_i == 0) {
-				_obj.WaitTime = 0f;
+				_guestOut.WaitTime = 0f;
 			} else {
 				// Members start one after another, _combiWaitTime apart; the second waits 1×, the
 				// third 2×.
-				_obj.WaitTime = _combiWaitTime * _i;
+				_guestOut.WaitTime = _combiWaitTime * _i;
 			}
 
 			// サービスステートID
 			if (_isIn) 
 			{
-				_obj.SSListID = _serviceStateID;
+				_guestOut.SSListID = _serviceStateID;
 
 				// Member i takes the i-th seat of the reserved combo.
 				_sData = new ServiceData (_guestID, _seatNums [_i], _i, null);
@@ -1300,7 +1300,7 @@ public partial class PlayScene : MonoBehaviour {
 			} 
 			else 
 			{
-				_obj.SSListID = -1;
+				_guestOut.SSListID = -1;
 			}
 		}
 
@@ -1395,10 +1395,10 @@ public partial class PlayScene : MonoBehaviour {
 	public void SelectHostIcon (int _hostID)
 	{
 		// 席についてるかどうかをチェック
-		int _isSeating = _listServiceInHostID.FirstOrDefault (i => i == _hostID);
+		int _seatedHostID = _listServiceInHostID.FirstOrDefault (i => i == _hostID);
 		// FirstOrDefault yields 0 when the host is absent. Tapping a host who is already seated
 		// does nothing.
-		if (_isSeating != 0) {
+		if (_seatedHostID != 0) {
 			MyButtonManager.IS.SetUseState (true, MyButtonType.Game);
 			return;
 		}
@@ -1442,7 +1442,7 @@ public partial class PlayScene : MonoBehaviour {
 		}
 
 		// タッチエリアをオン・オフする
-		GameObject[] _tappedObjs = GameObject.FindGameObjectsWithTag ("StgTapArea");
+		GameObject[] _tapAreaObjs = GameObject.FindGameObjectsWithTag ("StgTapArea");
 		
 		if (_isSelect) {
 			// ホストを選択した場合
@@ -1450,10 +1450,10 @@ public partial class PlayScene : MonoBehaviour {
 			_obj.transform.FindChild ("IconSelect").gameObject.SetActive (true);
 			_obj.transform.SetLocalPositionY (20f);
 
-			foreach (GameObject _tappedObj in _tappedObjs) {
+			foreach (GameObject _tapAreaObj in _tapAreaObjs) {
 				// While a host is selected, the order tap areas are disabled so the next tap can
 				// only place the host.
-				_tappedObj.GetComponent<BoxCollider> ().enabled = false;
+				_tapAreaObj.GetComponent<BoxCollider> ().enabled = false;
 			}
 
 			MyAudioManager.IS.Play ("SE_host");
@@ -1468,10 +1468,10 @@ public partial class PlayScene : MonoBehaviour {
 				_obj.GetComponent<UISprite> ().color = new Color (1f, 1f, 1f, 1f);
 			}
 
-			foreach (GameObject _tappedObj in _tappedObjs) {
+			foreach (GameObject _tapAreaObj in _tapAreaObjs) {
 				// Only tap areas with a visible tip icon are re-enabled.
-				if (_tappedObj.transform.FindChild ("TipIcon").gameObject.activeSelf) {
-					_tappedObj.GetComponent<BoxCollider> ().enabled = true;
+				if (_tapAreaObj.transform.FindChild ("TipIcon").gameObject.activeSelf) {
+					_tapAreaObj.GetComponent<BoxCollider> ().enabled = true;
 				}
 			}
 
@@ -1505,8 +1505,7 @@ public partial class PlayScene : MonoBehaviour {
 		GameObject _obj = MyObjectNGUI.InstantiateNGUI (ref _inSide, ref _HostCharaParrent);
 		_obj.transform.FindChild ("ImgHost").gameObject.GetComponent<UISprite> ().spriteName = "host" + SelectHostID.ZeroFill() + "_front";
 		_obj.transform.localPosition = _posData.SitdownPositonData;
-		CharaDirectionInType _hDirectionType = _posData.CharaDirection;
-		switch (_hDirectionType)
+		switch (_posData.CharaDirection)
 		{
 		case CharaDirectionInType.FrontRight:
 			// A FrontRight seat mirrors the host sprite.
@@ -1542,19 +1541,19 @@ public partial class PlayScene : MonoBehaviour {
 		// お客さんを着席画像にし、他のホストが既についているかをチェックする
 		_sData.GuestObj.transform.FindChild ("ImgGuest").gameObject.GetComponent<UISprite> ().spriteName = "guest" + _sData.GuestID.ZeroFill() + "_front_sit1";
 		ServiceState _serviceState = getServiceState (_serviceStateID);
-		bool _isHostDebug = false;
+		bool _isOtherHostSeated = false;
 		foreach (ServiceData _serviceData in _serviceState.listSeviceData) 
 		{
 			// Orders start only with the first host at a table; later hosts at the same table skip
 			// this.
 			if (_serviceData.HostID != 0 && _serviceData.HostID != SelectHostID)
 			{
-				_isHostDebug = true;
+				_isOtherHostSeated = true;
 				break;
 
 			}
 		}
-		if (!_isHostDebug)
+		if (!_isOtherHostSeated)
 		 {
 			SetTapSeatArea (_serviceStateID, true);
 
@@ -1563,10 +1562,10 @@ public partial class PlayScene : MonoBehaviour {
 		}
 
 		// タップ可能オブジェクトのＢｏｘを有効化する
-		GameObject[] _tappedObjs = GameObject.FindGameObjectsWithTag ("StgTapArea");
-		foreach (GameObject _tappedObj in _tappedObjs) {
-			if (_tappedObj.transform.FindChild ("TipIcon").gameObject.activeSelf) {
-				_tappedObj.GetComponent<BoxCollider> ().enabled = true;
+		GameObject[] _tapAreaObjs = GameObject.FindGameObjectsWithTag ("StgTapArea");
+		foreach (GameObject _tapAreaObj in _tapAreaObjs) {
+			if (_tapAreaObj.transform.FindChild ("TipIcon").gameObject.activeSelf) {
+				_tapAreaObj.GetComponent<BoxCollider> ().enabled = true;
 			}
 		}
 
