@@ -72,9 +72,9 @@ public partial class PlayScene
 			// 着席中の牛郎IDの参照を消して、アイコンを復活させる
 			if (_sd.HostID != 0) {
 				// The host is removed from the seated list and its icon returns to white.
-				int _seatID = _listServiceInHostID.FindIndex (id => id == _sd.HostID);
-				if (_seatID != -1) {
-					_listServiceInHostID.RemoveAt (_seatID);
+				int _hostIndex = _listServiceInHostID.FindIndex (id => id == _sd.HostID);
+				if (_hostIndex != -1) {
+					_listServiceInHostID.RemoveAt (_hostIndex);
 					chgSelectHostIcon (_sd.HostID, false, true);
 				}
 			}
@@ -450,7 +450,7 @@ public partial class PlayScene
 		}
 
 		// 成功確率
-		bool _isSuccess = false;
+		bool _isWhine = false;
 
 		// ぼったくり適正度を判定
 		int _addScamPrice = calcScamPrice () - (_serviceState.Sale.RegularPrice + _serviceState.Sale.HostChargePrice);
@@ -474,14 +474,14 @@ public partial class PlayScene
 		// bill is accepted at once. With a claim factor of 1, a base of 100 or more always leads
 		// to whining.
 		if (_whineRate >= _whineProb) {
-			_isSuccess = true;
+			_isWhine = true;
 		}
 
 		// SE
 		MyAudioManager.IS.Play ("SE_button");
 
 		// 成功と失敗のみの分け
-		if (_isSuccess) {
+		if (_isWhine) {
 			setAcountContent ("Whine");
 		} else {
 			// その場で決着をつける
@@ -565,7 +565,7 @@ public partial class PlayScene
 	//===============================================================
 	// accountExec（会計の実行）
 	//===============================================================
-	private void accountExec (bool _isSucces, bool _isRegularPrice = false)
+	private void accountExec (bool _isSuccess, bool _isRegularPrice = false)
 	{
 		ServiceState _serviceState = getServiceState (_openOrderListID);
 
@@ -576,7 +576,7 @@ public partial class PlayScene
 			// The extra is the entered bill minus the regular total, including the host charge.
 			_serviceState.Sale.AddScamPrice = calcScamPrice () - (_serviceState.Sale.RegularPrice + _serviceState.Sale.HostChargePrice);
 		}
-		if (_isSucces) 
+		if (_isSuccess) 
 		{
 			// Earnings are added now. The whine or fail paths reach this only through accountExec.
 			addDayEarning (_serviceState.Sale.RegularPrice + _serviceState.Sale.HostChargePrice + _serviceState.Sale.AddScamPrice);
@@ -699,14 +699,14 @@ public partial class PlayScene
 		if (_whineRate < 0f) {
 			_whineRate = 0f;
 		}
-		int _onedayRiscFailureProb = Mathf.FloorToInt (_whineRate * _guestClaimCalc);
+		int _failRate = Mathf.FloorToInt (_whineRate * _guestClaimCalc);
 
 		// ぼったくり抽選
-		int _onedayRiscFailure = PlayRandom (1, 100);
+		int _failRoll = PlayRandom (1, 100);
 		bool _isSuccess = false;
 		// The bill succeeds when the roll exceeds the rate, so a rate of 30 succeeds on rolls 31
 		// to 100, which is 70%.
-		if (_onedayRiscFailureProb < _onedayRiscFailure) {
+		if (_failRate < _failRoll) {
 			_isSuccess = true;
 		} 
 
@@ -782,10 +782,10 @@ public partial class PlayScene
 	//===============================================================
 	// getScamMagnification（ぼったくり倍率）
 	//===============================================================
-	private float getScamMagnification (int _scamPrice, int _regularPrice)
+	private float getScamMagnification (int _addScamPrice, int _regularPrice)
 	{
 		// Float division; a regular total of 0 gives Infinity, or NaN when the extra is also 0.
-		return _scamPrice / ( float )_regularPrice;
+		return _addScamPrice / ( float )_regularPrice;
 	}
 
 	//===============================================================

@@ -77,44 +77,44 @@ public partial class PlayScene
         // 0 logs every table; any other ID logs one table, with null checks on its objects.
         if (_listID == 0)
         {
-            foreach (ServiceState _serviceData in _listServiceState)
+            foreach (ServiceState _serviceState in _listServiceState)
             {
-                _outputMsg += "[ServiceState:" + _serviceData.ID + "]\n";
-                _outputMsg += "    结束:" + _serviceData.IsEnd + "\n";
-                _outputMsg += "    组合:" + _serviceData.CType.ToString() + "\n";
-                _outputMsg += "    点击领域:" + (_serviceData.TapArea != null ? _serviceData.TapArea.name : "NULL") + "\n";
+                _outputMsg += "[ServiceState:" + _serviceState.ID + "]\n";
+                _outputMsg += "    结束:" + _serviceState.IsEnd + "\n";
+                _outputMsg += "    组合:" + _serviceState.CType.ToString() + "\n";
+                _outputMsg += "    点击领域:" + (_serviceState.TapArea != null ? _serviceState.TapArea.name : "NULL") + "\n";
 
-                foreach (var _item2 in _serviceData.listSeviceData.Select((val, index) => new { val, index }))
+                foreach (var _guest in _serviceState.listSeviceData.Select((val, index) => new { val, index }))
                 {
-                    _outputMsg += "    [ServiceDate:" + _item2.index + "]\n";
-                    _outputMsg += "        客ID:" + _item2.val.GuestID.ToString() + "\n";
-                    _outputMsg += "        客Obj:" + (_item2.val.GuestObj != null ? _item2.val.GuestObj.ToString() : "NULL") + "\n";
-                    _outputMsg += "        要素号码:" + _item2.val.ElementNum.ToString() + "\n";
-                    _outputMsg += "        席ID:" + _item2.val.SeatID.ToString() + "\n";
-                    _outputMsg += "        着席フラグ:" + _item2.val.SitFlg + "\n";
-                    _outputMsg += "        牛郎ID:" + _item2.val.HostID.ToString() + "\n";
+                    _outputMsg += "    [ServiceDate:" + _guest.index + "]\n";
+                    _outputMsg += "        客ID:" + _guest.val.GuestID.ToString() + "\n";
+                    _outputMsg += "        客Obj:" + (_guest.val.GuestObj != null ? _guest.val.GuestObj.ToString() : "NULL") + "\n";
+                    _outputMsg += "        要素号码:" + _guest.val.ElementNum.ToString() + "\n";
+                    _outputMsg += "        席ID:" + _guest.val.SeatID.ToString() + "\n";
+                    _outputMsg += "        着席フラグ:" + _guest.val.SitFlg + "\n";
+                    _outputMsg += "        牛郎ID:" + _guest.val.HostID.ToString() + "\n";
                 }
 
                 _outputMsg += "    [SaleDate]\n";
-                _outputMsg += "        初回已点餐:"+ _serviceData.Sale.IsFirst + "\n";
-                _outputMsg += "        正规价格:" + _serviceData.Sale.RegularPrice.ToString().JpDigit() + "円\n";
-                _outputMsg += "        追加敲竹杠价格:" + _serviceData.Sale.AddScamPrice.ToString().JpDigit() + "円\n";
+                _outputMsg += "        初回已点餐:"+ _serviceState.Sale.IsFirst + "\n";
+                _outputMsg += "        正规价格:" + _serviceState.Sale.RegularPrice.ToString().JpDigit() + "円\n";
+                _outputMsg += "        追加敲竹杠价格:" + _serviceState.Sale.AddScamPrice.ToString().JpDigit() + "円\n";
 
-                foreach (var _item3 in _serviceData.Sale.listOrder.Select((val, index) => new { val, index }))
+                foreach (var _order in _serviceState.Sale.listOrder.Select((val, index) => new { val, index }))
                 {
-                    _outputMsg += "        [点单内容:"+ _item3.index+"]\n";
-                    _outputMsg += "            点单结束:" + _item3.val.IsEnd + "\n";
-                    _outputMsg += "            正规价格:" + _item3.val.RegularPrice.ToString().JpDigit() + "円\n";
+                    _outputMsg += "        [点单内容:"+ _order.index+"]\n";
+                    _outputMsg += "            点单结束:" + _order.val.IsEnd + "\n";
+                    _outputMsg += "            正规价格:" + _order.val.RegularPrice.ToString().JpDigit() + "円\n";
 
-                    foreach (var _item4 in _item3.val.listProduct.Select((val, index) => new { val, index }))
+                    foreach (var _orderProduct in _order.val.listProduct.Select((val, index) => new { val, index }))
                     {
-                        ProductData _productData = AppDataManager.IS.GetProductData(_item4.val.ProductType, _item4.val.ProductID);
-                        _outputMsg += "            [点单商品:" + _item4.index + "]\n";
+                        ProductData _productData = AppDataManager.IS.GetProductData(_orderProduct.val.ProductType, _orderProduct.val.ProductID);
+                        _outputMsg += "            [点单商品:" + _orderProduct.index + "]\n";
                         _outputMsg += "                商品种类:" + _productData.Type.ToString() + "\n";
                         _outputMsg += "                所品名:" + _productData.Name + "\n";
                         _outputMsg += "                在货:" + _productData.StockNum.ToString() + "個\n";
-                        _outputMsg += "                点单个数:" + _item4.val.OrderNum.ToString() + "個\n";
-                        _outputMsg += "                卖出数:" + _item4.val.SellNum.ToString() + "個\n";
+                        _outputMsg += "                点单个数:" + _orderProduct.val.OrderNum.ToString() + "個\n";
+                        _outputMsg += "                卖出数:" + _orderProduct.val.SellNum.ToString() + "個\n";
 
                     }
                 }
@@ -122,38 +122,38 @@ public partial class PlayScene
         }
         else
         {
-            ServiceState _serviceData = getServiceState(_listID);
-            _outputMsg = "[ServiceState:" + _serviceData.ID + "]\n";
-            _outputMsg += "    结束:" + _serviceData.IsEnd + "\n";
-            _outputMsg += "    组合:" + _serviceData.CType.ToString() + "\n";
-            if (_serviceData.TapArea != null)
+            ServiceState _serviceState = getServiceState(_listID);
+            _outputMsg = "[ServiceState:" + _serviceState.ID + "]\n";
+            _outputMsg += "    结束:" + _serviceState.IsEnd + "\n";
+            _outputMsg += "    组合:" + _serviceState.CType.ToString() + "\n";
+            if (_serviceState.TapArea != null)
             {
-                _outputMsg += "    点击领域:" + _serviceData.TapArea.name + "\n";
+                _outputMsg += "    点击领域:" + _serviceState.TapArea.name + "\n";
             }
             else
             {
                 _outputMsg += "    点击领域:NULL\n";
             }
 
-            foreach (var _item2 in _serviceData.listSeviceData.Select((val, index) => new { val, index }))
+            foreach (var _guest in _serviceState.listSeviceData.Select((val, index) => new { val, index }))
             {
-                _outputMsg += "    [ServiceDate:" + _item2.index + "]\n";
-                _outputMsg += "        客ID:" + _item2.val.GuestID.ToString() + "\n";
-                if (_item2.val.GuestObj != null)
+                _outputMsg += "    [ServiceDate:" + _guest.index + "]\n";
+                _outputMsg += "        客ID:" + _guest.val.GuestID.ToString() + "\n";
+                if (_guest.val.GuestObj != null)
                 {
-                    _outputMsg += "        客Obj:" + _item2.val.GuestObj.name + "\n";
+                    _outputMsg += "        客Obj:" + _guest.val.GuestObj.name + "\n";
                 }
                 else
                 {
                     _outputMsg += "        客Obj:NULL\n";
                 }
-                _outputMsg += "        要素号码:" + _item2.val.ElementNum.ToString() + "\n";
-                _outputMsg += "        席ID:" + _item2.val.SeatID.ToString() + "\n";
-                _outputMsg += "        着席フラグ:" + _item2.val.SitFlg + "\n";
-                _outputMsg += "        牛郎ID:" + _item2.val.HostID.ToString() + "\n";
-                if (_item2.val.HostObj != null)
+                _outputMsg += "        要素号码:" + _guest.val.ElementNum.ToString() + "\n";
+                _outputMsg += "        席ID:" + _guest.val.SeatID.ToString() + "\n";
+                _outputMsg += "        着席フラグ:" + _guest.val.SitFlg + "\n";
+                _outputMsg += "        牛郎ID:" + _guest.val.HostID.ToString() + "\n";
+                if (_guest.val.HostObj != null)
                 {
-                    _outputMsg += "        ホストObj:" + _item2.val.HostObj.name + "\n";
+                    _outputMsg += "        ホストObj:" + _guest.val.HostObj.name + "\n";
                 }
                 else
                 {
@@ -162,25 +162,25 @@ public partial class PlayScene
             }
 
             _outputMsg += "    [SaleDate]\n";
-            _outputMsg += "        初回已点餐:" + _serviceData.Sale.IsFirst + "\n";
-            _outputMsg += "        正规价格:" + _serviceData.Sale.RegularPrice.ToString().JpDigit() + "円\n";
-            _outputMsg += "        追加敲竹杠价格:" + _serviceData.Sale.AddScamPrice.ToString().JpDigit() + "円\n";
+            _outputMsg += "        初回已点餐:" + _serviceState.Sale.IsFirst + "\n";
+            _outputMsg += "        正规价格:" + _serviceState.Sale.RegularPrice.ToString().JpDigit() + "円\n";
+            _outputMsg += "        追加敲竹杠价格:" + _serviceState.Sale.AddScamPrice.ToString().JpDigit() + "円\n";
 
-            foreach (var _item3 in _serviceData.Sale.listOrder.Select((val, index) => new { val, index }))
+            foreach (var _order in _serviceState.Sale.listOrder.Select((val, index) => new { val, index }))
             {
-                _outputMsg += "        [点单内容:" + _item3.index + "]\n";
-                _outputMsg += "            点单结束:" + _item3.val.IsEnd + "\n";
-                _outputMsg += "            正规价格:" + _item3.val.RegularPrice.ToString().JpDigit() + "円\n";
+                _outputMsg += "        [点单内容:" + _order.index + "]\n";
+                _outputMsg += "            点单结束:" + _order.val.IsEnd + "\n";
+                _outputMsg += "            正规价格:" + _order.val.RegularPrice.ToString().JpDigit() + "円\n";
 
-                foreach (var _item4 in _item3.val.listProduct.Select((val, index) => new { val, index }))
+                foreach (var _orderProduct in _order.val.listProduct.Select((val, index) => new { val, index }))
                 {
-                    ProductData _productData = AppDataManager.IS.GetProductData(_item4.val.ProductType, _item4.val.ProductID);
-                    _outputMsg += "            [点单商品:" + _item4.index + "]\n";
+                    ProductData _productData = AppDataManager.IS.GetProductData(_orderProduct.val.ProductType, _orderProduct.val.ProductID);
+                    _outputMsg += "            [点单商品:" + _orderProduct.index + "]\n";
                     _outputMsg += "                商品种类:" + _productData.Type.ToString() + "\n";
                     _outputMsg += "                所品名:" + _productData.Name + "\n";
                     _outputMsg += "                在货:" + _productData.StockNum.ToString() + "個\n";
-                    _outputMsg += "                点单个数:" + _item4.val.OrderNum.ToString() + "個\n";
-                    _outputMsg += "                卖出数:" + _item4.val.SellNum.ToString() + "個\n";
+                    _outputMsg += "                点单个数:" + _orderProduct.val.OrderNum.ToString() + "個\n";
+                    _outputMsg += "                卖出数:" + _orderProduct.val.SellNum.ToString() + "個\n";
 
                 }
             }

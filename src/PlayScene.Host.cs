@@ -11,14 +11,14 @@ public partial class PlayScene
         int _price = 0;
 
         // チャージ料金を計算
-        ServiceState _serviceData = this.getServiceState (_listID);
-        foreach (ServiceData _data in _serviceData.listSeviceData) {
+        ServiceState _serviceState = this.getServiceState (_listID);
+        foreach (ServiceData _data in _serviceState.listSeviceData) {
             // hostのChargeを参照
-            HostData _hostDatas = AppDataManager.IS.ListHost.FirstOrDefault (_hostData => _data.HostID == _hostData.ID);
-            if (_hostDatas != null) {
+            HostData _host = AppDataManager.IS.ListHost.FirstOrDefault (_hostData => _data.HostID == _hostData.ID);
+            if (_host != null) {
                 // The charge grows by 10% of the base for each level above 1, floored. A base of
                 // 5,000 at Lv 4 gives 5,000 + 1,500 = 6,500.
-                _price += _hostDatas.ChargePrice + Mathf.FloorToInt (_hostDatas.ChargePrice * ((_hostDatas.Lv - 1) / 10f));
+                _price += _host.ChargePrice + Mathf.FloorToInt (_host.ChargePrice * ((_host.Lv - 1) / 10f));
             }
         }
 

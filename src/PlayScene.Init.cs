@@ -354,19 +354,19 @@ public partial class PlayScene
         }
 
         // 三人チェック
-        bool _isThreeAddFlg = false;
+        bool _isTrioFlg = false;
         for (int i = 0; i < _gcStgSetting.ThreeSeatCombi.Length; i++) {
             _seats = _gcStgSetting.ThreeSeatCombi [i].Split (',');
             if (!_isUseSeats [int.Parse (_seats [0])] && !_isUseSeats [int.Parse (_seats [1])]
                 && !_isUseSeats [int.Parse (_seats [2])] && countSeating + 2 < AppDataManager.IS.EnableHostNum) {
                 _isGenEnableTrio = true;
-                _isThreeAddFlg = true;
+                _isTrioFlg = true;
                 break;
             }
         }
 
         // Each failed stage clears the larger sizes, so Duo and Trio are never on without Solo.
-        if (!_isThreeAddFlg) {
+        if (!_isTrioFlg) {
             _isGenEnableTrio = false;
             return;
         }
@@ -397,14 +397,14 @@ public partial class PlayScene
             for (int _i = 0, _iMax = _combis.Length; _i < _iMax; _i++) {
                 // SeatNums is passed back to the caller and holds the chosen seats in combo order.
                 SeatNums = Array.ConvertAll (_combis [_i].Split (','), s => int.Parse (s));
-                bool _status2 = true;
+                bool _isAllFree = true;
                 foreach (var _item in SeatNums.Select((val, index) => new { val, index })) {
                     if (_isUseSeats [SeatNums [_item.index]]) {
-                        _status2 = false;
+                        _isAllFree = false;
                         break;
                     }
                 }
-                if (_status2) {
+                if (_isAllFree) {
                     foreach (var _item2 in SeatNums.Select((val, index) => new { val, index })) {
                         _isUseSeats [SeatNums [_item2.index]] = true;
                     }
@@ -561,11 +561,11 @@ public partial class PlayScene
     public void EndService (int _listID)
     {
         // お客と牛郎の状態を取得
-        ServiceState _ssOpenEnd = getServiceState (_listID);
+        ServiceState _serviceState = getServiceState (_listID);
         // Marks the end of service; the next tap on the table opens the account instead of an
         // order.
-        _ssOpenEnd.IsEnd = true;
-        _ssOpenEnd.TapArea.transform.FindChild ("TipIcon").gameObject.GetComponent<UISprite> ().spriteName = "tip_account";
+        _serviceState.IsEnd = true;
+        _serviceState.TapArea.transform.FindChild ("TipIcon").gameObject.GetComponent<UISprite> ().spriteName = "tip_account";
 
         // アイコン化をオンに
         SetTapSeatAreaButton (_listID, true);

@@ -182,9 +182,8 @@ public partial class PlayScene
 		ServiceState _serviceState = getServiceState (_openOrderListID);
 		
 		// 次の注文開始まで待機
-		float _intervalTime = _orderIntervalBase;
 		// Schedules the next order after the interval.
-		StartCoroutine (ieOrderExec (_openOrderListID, _intervalTime));
+		StartCoroutine (ieOrderExec (_openOrderListID, _orderIntervalBase));
 
 		// 注文状態を終了状態にする
 		OrderData _orderData = getOrderData (_openOrderListID, false);
@@ -274,15 +273,15 @@ public partial class PlayScene
 		}
 
 		// 提供できる商品がなくなった場合は注文を終了する
-		bool _isOrderAll = false;
+		bool _isAnyServable = false;
 		// The order closes itself once no line can still be served.
 		foreach (OrderProductData _productData in _orderData.listProduct) {
-			ProductData _productDatas = AppDataManager.IS.GetProductData (_productData.ProductType, _productData.ProductID);
-			if (_productData.OrderNum > 0 && _productDatas.StockNum > 0) {
-				_isOrderAll = true;
+			ProductData _product = AppDataManager.IS.GetProductData (_productData.ProductType, _productData.ProductID);
+			if (_productData.OrderNum > 0 && _product.StockNum > 0) {
+				_isAnyServable = true;
 			}
 		}
-		if (!_isOrderAll) {
+		if (!_isAnyServable) {
 			CloseOrder (false);
 			return;
 		}
@@ -371,18 +370,18 @@ public partial class PlayScene
 			}
 
 			// 開放状態商品数の抽選
-			int _liskParamProbVal = Mathf.FloorToInt (_releaseProductCount / 100f * _orderProductClaimRate);
-			if (_liskParamProbVal >= _releaseProductCount - 1) {
-				_liskParamProbVal = _releaseProductCount - 1;
+			int _likeParamProbVal = Mathf.FloorToInt (_releaseProductCount / 100f * _orderProductClaimRate);
+			if (_likeParamProbVal >= _releaseProductCount - 1) {
+				_likeParamProbVal = _releaseProductCount - 1;
 			}
 
 			// 抽選した数の商品データを抽出
 			List<ProductData> _tmpListReleaseProducts = new List<ProductData> ();
 			ProductData[] _tmpReleaseProducts = new ProductData[0];
-			if (_liskParamProbVal == 0) {
+			if (_likeParamProbVal == 0) {
 				_tmpReleaseProducts = _releaseProducts;
 			} else {
-				int _tmpReleaseProductDataNum = _releaseProductCount - _liskParamProbVal;
+				int _tmpReleaseProductDataNum = _releaseProductCount - _likeParamProbVal;
 				for (int i = 0; i < _tmpReleaseProductDataNum; i++) {
 					_tmpListReleaseProducts.Add (_releaseProducts [i]);
 				}
@@ -431,15 +430,15 @@ public partial class PlayScene
 			int _orderSpecialtyProbVal = 20;
 
 			// 提供した牛郎の得意商品を参照
-			HostData _specialtyDatas = AppDataManager.IS.GetHostData (_serviceData.HostID);
+			HostData _hostData = AppDataManager.IS.GetHostData (_serviceData.HostID);
 
 			// 牛郎が座っていなかった場合処理を終了
-			if (_specialtyDatas == null) {
+			if (_hostData == null) {
 				// Guests without a host are skipped.
 				continue;
 			}
 
-			foreach (HostSpecialtyProduct _specialtyData in _specialtyDatas.ListSpecialty) {
+			foreach (HostSpecialtyProduct _specialtyData in _hostData.ListSpecialty) {
 
 				// 牛郎の得意商品を抽選
 				int _specialtyListProb = PlayRandom (1, 100);
@@ -507,18 +506,17 @@ public partial class PlayScene
 		for (int type = 1; type <= 3; type++) {
 			List<ProductData> _productDatas = AppDataManager.IS.GetProductList (MyMethod.FromIntToEnum<PurchaseType> (type));
 			
-			foreach (ProductData _datas in _productDatas) {
+			foreach (ProductData _productData in _productDatas) {
 				
-				if (_datas.IsRelease) {
-					_releaseProductDatas.Add (_datas);
+				if (_productData.IsRelease) {
+					_releaseProductDatas.Add (_productData);
 				}
 			}
 		}
 		
 		// Highest sell price first, with ties going cheaper buy price first. createOrder relies on
 		// this order.
-		IOrderedEnumerable<ProductData> _tmpReleaseProds = _releaseProductDatas.OrderByDescending (_product => _product.SellPrice).ThenBy (_product => _product.BuyPrice);
-		_releaseProducts = _tmpReleaseProds.ToArray ();
+		_releaseProducts = _releaseProductDatas.OrderByDescending (_product => _product.SellPrice).ThenBy (_product => _product.BuyPrice).ToArray ();
 		
 		_releaseProductCount = _releaseProducts.Length;
 	}

@@ -17,8 +17,7 @@ public partial class PlayScene
         UnityEngine.Random.seed = randomSeed;
         // Range is exclusive at the top for ints, so the +1 makes "to" inclusive; PlayRandom(1,
         // 100) gives 1 to 100.
-        int num = UnityEngine.Random.Range (from, to + 1);
-        return num;
+        return UnityEngine.Random.Range (from, to + 1);
     }
 
     //===============================================================
@@ -29,7 +28,6 @@ public partial class PlayScene
         randomSeed++;
         UnityEngine.Random.seed = randomSeed;
         // The float Range includes both ends, so no adjustment is needed.
-        float num = UnityEngine.Random.Range (from, to);
-        return num;
+        return UnityEngine.Random.Range (from, to);
     }
 }

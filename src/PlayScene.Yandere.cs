@@ -26,7 +26,7 @@ public partial class PlayScene
         }
 
         // InSideの各席の挙動を変更する
-        System.Collections.Generic.List<YandereHostData> _yanOb = new System.Collections.Generic.List<YandereHostData> ();
+        System.Collections.Generic.List<YandereHostData> _yandereHosts = new System.Collections.Generic.List<YandereHostData> ();
         // All tables are frozen with exclamation marks, and every seated host is collected as a
         // possible target.
         foreach (ServiceState _ss in _listServiceState) 
@@ -49,7 +49,7 @@ public partial class PlayScene
                     YandereHostData _yanData = new YandereHostData ();
                     _yanData.HostID = _sd.HostID;
                     _yanData.SeatID = _sd.SeatID;
-                    _yanOb.Add (_yanData);
+                    _yandereHosts.Add (_yanData);
                 }
             }
         }
@@ -57,9 +57,8 @@ public partial class PlayScene
         MyAudioManager.IS.Play ("SE_bikkuri");
 
         // 席についているホストをランダムに並べ替える
-        YandereHostData[] _yanShuffle = _yanOb.ToArray ();
         // Shuffled so the target is random. Entry 0 is used here and by savePlayData.
-        _listYandereHostData = _yanShuffle.Shuffle ().ToList ();
+        _listYandereHostData = _yandereHosts.ToArray ().Shuffle ().ToList ();
 
         // 病んでオブジェクトをセットする
         _objYandereChara.transform.FindChild ("ImgGuest").gameObject.GetComponent<UISpriteAnimation> ().enabled = false;
