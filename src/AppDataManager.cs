@@ -91,7 +91,7 @@ public class AppDataManager : MonoBehaviour
         User.Name = PlayerPrefs.GetString("UserName", "敲竹杠");
 
         // チュートリアルTOP
-        User.TutorialTop = PlayerPrefs.GetInt("TutorialTop", 0) == 0 ? false : true;
+        User.TutorialTop = PlayerPrefs.GetInt("TutorialTop", 0) != 0;
 
         // チュートリアルTOPにないなら初期化
         if (!User.TutorialTop)
@@ -101,16 +101,16 @@ public class AppDataManager : MonoBehaviour
         }
         #region
         // ユーザー初期化フラグ
-        User.IsInit = PlayerPrefs.GetInt("UserInit", 0) == 0 ? false : true;
+        User.IsInit = PlayerPrefs.GetInt("UserInit", 0) != 0;
 
         // ユーザーEDフラグ
-        User.IsEnding = PlayerPrefs.GetInt("UserEnding", 0) == 0 ? false : true;
+        User.IsEnding = PlayerPrefs.GetInt("UserEnding", 0) != 0;
 
         // ユーザー開幕フラグ
-        User.IsOpening = PlayerPrefs.GetInt("UserOpening", 0) == 0 ? false : true;
+        User.IsOpening = PlayerPrefs.GetInt("UserOpening", 0) != 0;
 
 		// サウンド有効化
-	    User.IsSound = PlayerPrefs.GetInt("IsSound", 1) == 0 ? false : true;
+	    User.IsSound = PlayerPrefs.GetInt("IsSound", 1) != 0;
         #endregion
 
         #region
@@ -142,11 +142,11 @@ public class AppDataManager : MonoBehaviour
         #endregion
 
         #region
-        User.TutorialPlay = PlayerPrefs.GetInt("TutorialPlay", 0) == 0 ? false : true;
-        User.TutorialYandereAppear = PlayerPrefs.GetInt("TutorialYandereAppear", 0) == 0 ? false : true;
-        User.TutorialYandere = PlayerPrefs.GetInt("TutorialYandere", 0) == 0 ? false : true;
-        User.TutorialPoliceAppear = PlayerPrefs.GetInt("TutorialPoliceAppear", 0) == 0 ? false : true;
-        User.TutorialPolice = PlayerPrefs.GetInt("TutorialPolice", 0) == 0 ? false : true;
+        User.TutorialPlay = PlayerPrefs.GetInt("TutorialPlay", 0) != 0;
+        User.TutorialYandereAppear = PlayerPrefs.GetInt("TutorialYandereAppear", 0) != 0;
+        User.TutorialYandere = PlayerPrefs.GetInt("TutorialYandere", 0) != 0;
+        User.TutorialPoliceAppear = PlayerPrefs.GetInt("TutorialPoliceAppear", 0) != 0;
+        User.TutorialPolice = PlayerPrefs.GetInt("TutorialPolice", 0) != 0;
         #endregion
     }
 
@@ -411,7 +411,7 @@ public class AppDataManager : MonoBehaviour
         }
         else
         {
-            product.IsRelease = isRelease == 0 ? false : true;
+            product.IsRelease = isRelease != 0;
         }
 
         product.StockNum = PlayerPrefs.GetInt("Stock" + type + id, 0);
@@ -618,11 +618,11 @@ public class AppDataManager : MonoBehaviour
         // unlock when free of cost at grade 1, or when both the total-sales and the shop-grade
         // thresholds are met. Host 1 unlocks when nothing is saved. This code only ever raises the
         // flag, never clears it.
-        if (isRelease == 0 && host.ID == 1 || (host.ID != 16 && isRelease == 0 && host.ReleaseTotalSales == 0 && host.EmploymentShopGrade == 1) || (host.ID != 16 && User.TotalSales >= (ulong)(long)host.ReleaseTotalSales && User.ShopGrade >= host.EmploymentShopGrade) || (host.ID == 16 && User.LoopCount >= 2))
+        if (isRelease == 0 && host.ID == 1 || (host.ID != 16 && isRelease == 0 && host.ReleaseTotalSales == 0 && host.EmploymentShopGrade == 1) || (host.ID != 16 && User.TotalSales >= (ulong)host.ReleaseTotalSales && User.ShopGrade >= host.EmploymentShopGrade) || (host.ID == 16 && User.LoopCount >= 2))
         {
             isRelease = 1;
         }
-        host.IsRelease = isRelease == 0 ? false : true;
+        host.IsRelease = isRelease != 0;
         int isEmployment = PlayerPrefs.GetInt("Host" + id + "Employment", 0);
         // Hosts 1 and 2 count as employed until a value is saved for them.
         if (isEmployment == 0 && (host.ID == 1 || host.ID == 2))
@@ -631,11 +631,11 @@ public class AppDataManager : MonoBehaviour
         }
         else
         {
-            host.IsEmployment = isEmployment == 0 ? false : true;
+            host.IsEmployment = isEmployment != 0;
         }
 
         int isInjury = PlayerPrefs.GetInt("Host" + id + "Injury", 0);
-        host.IsInjury = isInjury == 0 ? false : true;
+        host.IsInjury = isInjury != 0;
 
         if (!host.IsInjury)
         {

@@ -4,20 +4,14 @@ public class DebugHaveMoney : MonoBehaviour
 {
 	private UILabel selfUIL;
 
-	public DebugHaveMoney()
-	{
-	}
-
 	private void Awake()
 	{
 		// Requires a UILabel on this GameObject, else Update throws.
 		selfUIL = GetComponent<UILabel>();
-		return;
 	}
 
 	private void Update()
 	{
 		selfUIL.text = AppDataManager.IS.User.HaveMoney.ToString().JpDigit(true) + "円";
-		return;
 	}
 }

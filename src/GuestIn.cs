@@ -239,9 +239,9 @@ public class GuestIn : MonoBehaviour
 
         // moveComeNum goes up once per OnStart, from segment 1, so it reads the entry one behind
         // the segment that is starting; for example, segment 2 uses index 1.
-        CharaDirectionInType pattern = this.MovePattern.MovePathPattern[this.moveComeNum].ComeDirection;
+        CharaDirectionInType direction = this.MovePattern.MovePathPattern[this.moveComeNum].ComeDirection;
 
-        switch (pattern)
+        switch (direction)
         {
             case CharaDirectionInType.FrontLeft:
 
@@ -368,7 +368,6 @@ public class GuestIn : MonoBehaviour
 
         Sequence _myseq = DOTween.Sequence();
 
-        ServiceData SSData = this.gcPlay.getServiceData(this.SSListID, this.GuestID);
         float durationTotal = 0f;
         // i == -1 is the extra leg from path point 0 to LeaveWaitPos.
         for (int i = this.moveLeaveNum; i >= -1; i--)
@@ -411,9 +410,9 @@ public class GuestIn : MonoBehaviour
         else
         {
 
-            CharaDirectionInType pattern = this.MovePattern.MovePathPattern[this.moveLeaveNum].ReturnDirection;
+            CharaDirectionInType direction = this.MovePattern.MovePathPattern[this.moveLeaveNum].ReturnDirection;
 
-            switch (pattern)
+            switch (direction)
             {
                 case CharaDirectionInType.FrontLeft:
                     this.charaUIS.spriteName = "guest" + this.GuestID.ZeroFill(2) + "_front_walk2";

@@ -62,7 +62,7 @@ public class GuestOut : MonoBehaviour
     public OutGuestMovePattern[] OutGuestMovePatterns = new OutGuestMovePattern[0];
 
     /// <summary>一時停止判定</summary>
-    private bool bIsEntrancePause;
+    private bool isEntrancePause;
     #endregion
 
     #region イベントメソッド
@@ -215,7 +215,7 @@ public class GuestOut : MonoBehaviour
         }
 
         this.gcPlay.DoorOpen();
-        this.bIsEntrancePause = true;
+        this.isEntrancePause = true;
 
         // The seated guest is spawned while this passer-by waits at the door, so the walk in
         // starts from the doorway.
@@ -244,7 +244,7 @@ public class GuestOut : MonoBehaviour
     public void MoveEntranceGoal()
     {
         // Runs once, and only after the entrance pause.
-        if (!this.IsIn || !this.bIsEntrancePause || this.isBroadcast)
+        if (!this.IsIn || !this.isEntrancePause || this.isBroadcast)
             return;
 
         if (!this.IsYandere)

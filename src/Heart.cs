@@ -35,8 +35,8 @@ public class Heart : MonoBehaviour {
 
 		// FirstOrDefault returns null when no entry matches this direction and place, and reading
 		// HPosition then throws.
-		var _firstLocPos = heartStartPositions.FirstOrDefault (data => data.GuestDirection == GuestDirection && data.GuestPlace == GuestPlace);
-		transform.localPosition = _firstLocPos.HPosition;
+		var startPosition = heartStartPositions.FirstOrDefault (data => data.GuestDirection == GuestDirection && data.GuestPlace == GuestPlace);
+		transform.localPosition = startPosition.HPosition;
 
 		tweenExec ();
 	}
@@ -56,10 +56,10 @@ public class Heart : MonoBehaviour {
 		// Killing first keeps repeated calls from stacking move tweens on the same transform.
 		transform.DOKill ();
 
-		var _firstLocPos = heartStartPositions.FirstOrDefault (data => data.GuestDirection == GuestDirection && data.GuestPlace == GuestPlace);
-		transform.localPosition = _firstLocPos.HPosition;
+		var startPosition = heartStartPositions.FirstOrDefault (data => data.GuestDirection == GuestDirection && data.GuestPlace == GuestPlace);
+		transform.localPosition = startPosition.HPosition;
 
-		transform.DOLocalMove (new Vector2 (_firstLocPos.HPosition.x, _firstLocPos.HPosition.y + this.addYPos), this.duration)
+		transform.DOLocalMove (new Vector2 (startPosition.HPosition.x, startPosition.HPosition.y + this.addYPos), this.duration)
 			.SetEase (Ease.Linear);
 
 		heartTWA.ResetToBeginning ();

@@ -33,9 +33,9 @@ public class HostInJurtTimer : MonoBehaviour {
 
 				TimeSpan ts = (DateTime)hostData.InjuryDateTime - DateTime.Now;
 				// Shows only hours, minutes and seconds. A span of a day or more drops the days.
-				uilTimer.text = Mathf.FloorToInt (ts.Hours).ZeroFill (2) + ":" 
-				                + Mathf.FloorToInt (ts.Minutes).ZeroFill (2) + ":" 
-				                + Mathf.FloorToInt (ts.Seconds).ZeroFill (2) + "";
+				uilTimer.text = ts.Hours.ZeroFill (2) + ":" 
+				                + ts.Minutes.ZeroFill (2) + ":" 
+				                + ts.Seconds.ZeroFill (2);
 
 				// Re-invokes itself every second until the time passes. Disabling the object does
 				// not cancel a pending Invoke.

@@ -7,18 +7,16 @@ public class MeteorTween : MonoBehaviour {
 
 	void Awake() {
 		selfTWP = GetComponent<TweenPosition> ();
-		selfTWP.duration = moveSpeed ();
+		selfTWP.duration = moveDuration ();
 	}
 
 	/// <summary>
 	/// TweenPositionのduration設定.
 	/// </summary>
-	/// <returns>The speed.</returns>
-	private float moveSpeed() {
+	/// <returns>The duration.</returns>
+	private float moveDuration() {
 		
-		float _distanceX = 0;
-	
-		_distanceX = Mathf.Abs (selfTWP.to.x - selfTWP.from.x);
+		float _distanceX = Mathf.Abs (selfTWP.to.x - selfTWP.from.x);
 
 		// With speed 150, a 1839 unit run from -1139 to 700 gives 1839 / 150 / 10, about 1.23
 		// seconds.
@@ -34,7 +32,7 @@ public class MeteorTween : MonoBehaviour {
 		selfTWP.from = new Vector3 (-1139f, 0f, 0f);
 		selfTWP.to = new Vector3 (700f, 0f, 0f);
 		transform.localPosition = new Vector3 (-1139f, -0f, 0f);
-		selfTWP.duration = moveSpeed();
+		selfTWP.duration = moveDuration();
 		selfTWP.ResetToBeginning ();
 		selfTWP.Play ();
 	}

@@ -31,7 +31,7 @@ public class PoliceAppear :MonoBehaviour {
 	private PlayScene gcPlay;
 
 	/// <summary>現在再生しているパターン管理用</summary>
-	private int bossyuuTestState = 0;
+	private int bossyuuTextState = 0;
 	/// <summary>
 	/// 起動処理
 	/// </summary>
@@ -66,7 +66,7 @@ public class PoliceAppear :MonoBehaviour {
 		// Each call advances one step: states 0 to 4 reveal the five text objects in order with a
 		// sound, state 5 hands control back to PlayScene. Calls after that fall through and only
 		// raise the counter.
-		switch( bossyuuTestState ) {
+		switch( bossyuuTextState ) {
 		case 0:
 			MyAudioManager.IS.Play("SE_kon");
 			bossyuuText1.SetActive(true);
@@ -91,7 +91,7 @@ public class PoliceAppear :MonoBehaviour {
 			gcPlay.PoliceNext();
 			break;
 		}
-		bossyuuTestState++;
+		bossyuuTextState++;
 	}
 
 	/// <summary>

@@ -113,17 +113,17 @@ public class RepaymentScene : MonoBehaviour {
 	
 	public void EndTalk() {
 		
-		int calc = calcRepaymentMoney();
+		int repaymentMoney = calcRepaymentMoney();
 		
 		// Reply tiers use yen: 0, under 1,000,000 (fewer than 100 units), under 10,000,000, and
 		// anything above.
-		if (calc == 0) {
+		if (repaymentMoney == 0) {
 			_serifuUIL.text = ("屋久佐「0！ ？ 你耍我吗！ ？ 现在卖了你的内脏也可以哦！ ！ 没有下次了！ ！ 」");
 			bossImgEdit(new int[]{2, 1});
-		} else if (calc < 1000000) {
+		} else if (repaymentMoney < 1000000) {
 			_serifuUIL.text = ("屋久佐「就这么点……真期待下次还钱的日子啊！ ！ ！ 不想被沉海就给我敲钱来！ ！ ！ 」");
 			bossImgEdit(new int[]{2, 2});
-		} else if (calc < 10000000) {
+		} else if (repaymentMoney < 10000000) {
 			_serifuUIL.text = ("屋久佐「哼…还可以嘛…期待下一次哦！ 」");
 			bossImgEdit(new int[]{3, 2});
 		} else {
@@ -162,11 +162,11 @@ public class RepaymentScene : MonoBehaviour {
 	private void updateRepaymentLabel() {
 		// Splits the zero-padded four digits into one character per label. For example, 42 becomes
 		// "0","0","4","2".
-		string[] text = IntExtensions.ZeroFill(_repaymentMoney, 4).SubstringAtCountRetString(1, false);
-		_price1UIL.text = text[0];
-		_price2UIL.text = text[1];
-		_price3UIL.text = text[2];
-		_price4UIL.text = text[3];
+		string[] digits = IntExtensions.ZeroFill(_repaymentMoney, 4).SubstringAtCountRetString(1, false);
+		_price1UIL.text = digits[0];
+		_price2UIL.text = digits[1];
+		_price3UIL.text = digits[2];
+		_price4UIL.text = digits[3];
 	}
 	
 	/// <summary>

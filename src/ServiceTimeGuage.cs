@@ -9,7 +9,7 @@ public class ServiceTimeGuage : MonoBehaviour {
 	[HideInInspector] public PlayScene gcPlay;
 	[HideInInspector] public int ListID;
 
-	private UISprite thiUIS;
+	private UISprite selfUIS;
 	private float onePer;
 	private float restTime;
 
@@ -29,7 +29,7 @@ public class ServiceTimeGuage : MonoBehaviour {
 				restTime -= Time.deltaTime;
 				// onePer is percent per second, so this equals restTime / serviceTimeSeconds. For
 				// example, 5 s left of 20 gives 0.25.
-				thiUIS.fillAmount = restTime * onePer / 100f;
+				selfUIS.fillAmount = restTime * onePer / 100f;
 			}
 		}
 	}
@@ -42,8 +42,8 @@ public class ServiceTimeGuage : MonoBehaviour {
 		// not reset the gauge.
 		if( !IsIniSet || isEnd ) {
 			IsIniSet = true;
-			thiUIS = gameObject.GetComponent<UISprite>();
-			thiUIS.fillAmount = 1f;
+			selfUIS = gameObject.GetComponent<UISprite>();
+			selfUIS.fillAmount = 1f;
 			// A serviceTimeSeconds of zero makes this infinite.
 			onePer = 100f / serviceTimeSeconds;
 			restTime = serviceTimeSeconds;
