@@ -108,8 +108,8 @@ public static class Commands
             MyButton button = Find<MyButton>(go);
             string method = button == null ? null : (string)Field(button, "methodName");
             if (string.IsNullOrEmpty(method)) continue;
-            object argType = Field(button, "argumentType");
-            string arg = argType.ToString() == "Int" ? " " + Field(button, "argumentInt") : argType.ToString() == "String" ? " " + Field(button, "argumentString") : "";
+            MyButtonArgumentType argType = (MyButtonArgumentType)Field(button, "argumentType");
+            string arg = argType == MyButtonArgumentType.Int ? " " + Field(button, "argumentInt") : argType == MyButtonArgumentType.String ? " " + Field(button, "argumentString") : "";
             Collider box = Find<Collider>(go);
             bool on = button.enabled && (box == null || box.enabled) && !Covered(go, panel);
             string path = PathOf(go);

@@ -338,22 +338,22 @@ namespace UnityEngine
         {
             string key = type.FullName + "|" + name + "|" + (hasArg ? argType?.FullName ?? "null" : "-");
             if (messageCache.TryGetValue(key, out MethodInfo cached)) return cached;
-            MethodInfo none = null, optional = null, fitting = null;
+            MethodInfo noParams = null, allOptional = null, fitting = null;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (m.Name != name) continue;
                     ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length == 0) none = none ?? m;
-                    else if (Array.TrueForAll(ps, p => p.IsOptional)) optional = optional ?? m;
+                    if (ps.Length == 0) noParams = noParams ?? m;
+                    else if (Array.TrueForAll(ps, p => p.IsOptional)) allOptional = allOptional ?? m;
                     if (hasArg && ps.Length == 1 && (argType == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsAssignableFrom(argType)))
                     {
                         fitting = fitting ?? m;
                     }
                 }
             }
-            MethodInfo found = hasArg ? fitting ?? none : none ?? optional;
+            MethodInfo found = hasArg ? fitting ?? noParams : noParams ?? allOptional;
             messageCache[key] = found;
             return found;
         }
